@@ -141,7 +141,7 @@ public class ARLiveManager : AR_BaseSceneManager {
         m_ARTouch = new ARLive_Touch();
 
         if (soundManager.Instance.isPlayBGM() == false) {
-            soundManager.Instance.setBGM(soundManager.enmBGM.BGM_LIVE_NORMAL);
+            soundManager.Instance.setBGM((int)soundManager.enmBGM.BGM_LIVE_NORMAL);
         }
         m_UI.FadeInStart();
     }

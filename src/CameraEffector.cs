@@ -159,8 +159,8 @@ public class CameraEffector : MonoBehaviour
         transformObject.RotateAround(UnityEngine.Vector3.zero, axis, angle);
 
         // Zero offset, position (0.1, 0.2, 0.3), factor 300 gives (30, 90, 60).
-        transformObject.position = new UnityEngine.Vector3((position.x_ + landmarkPos.y_) * nearClipPlane_,
+        transformObject.position = new UnityEngine.Vector3((position.x_ + landmarkPos.x_) * nearClipPlane_,
                                                         (position.z_ + landmarkPos.z_) * nearClipPlane_,
-                                                        (position.y_ + landmarkPos.x_) * nearClipPlane_);
+                                                        (position.y_ + landmarkPos.y_) * nearClipPlane_);
     }
 }

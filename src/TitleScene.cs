@@ -69,7 +69,7 @@ public class TitleScene : MonoBehaviour {
 		}
 
 		// フェードアニメーションを再生
-		if(SceneManager.PrevScene == SceneManager.enumScene.OPENING){
+		if(SceneManager.PrevScene == SceneManager.enumScene.FIRST_START){
 			animation.Play("title_in");
 		}else{
 			animation.Play("in");

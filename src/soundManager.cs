@@ -38,6 +38,18 @@ public class soundManager : clsSingleton<soundManager>
 		Shutter,
 	}
 
+	/// <summary>
+	/// bgmのインデックス.
+	/// </summary>
+	public enum enmWave
+	{
+		Bgm_Map_0 = 0,
+	}
+	public enum enmBGM
+	{
+		BGM_LIVE_NORMAL = 1,
+	}
+
 //-----------------------------------------------------
 // Awake is called when the script instance is being loaded.
 //-----------------------------------------------------

@@ -1,0 +1,33 @@
+// Starts the game on the example's layouts with a fresh (or a given) player data folder.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Launch
+{
+	public static string NewData()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	// Starts the player and loads a scene, as the start does with DownLoad.
+	public static string Scene(string scene, string data = null)
+	{
+		data = data ?? NewData();
+		Player.Start(data);
+		Layouts.Register();
+		Player.LoadScene(scene);
+		return data;
+	}
+
+	public static void Until(Func<bool> condition, float seconds = 30) { Assert.True(Player.RunUntil(condition, seconds), "timed out"); }
+	public static void UntilScene(string scene, float seconds = 30) { Until(() => Player.SceneName == scene, seconds); }
+	public static void Tap(string button) { Assert.True(Program.Tap(button), "tap " + button); }
+	public static bool Logged(string line) { return Player.LogLines.Contains(line); }
+	public static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+}
