@@ -19,6 +19,7 @@ static class Launch
 	public static string Scene(string scene, string data = null)
 	{
 		data = data ?? NewData();
+		smartar.StandInCamera.HideAll();
 		Player.Start(data);
 		Layouts.Register();
 		Player.LoadScene(scene);

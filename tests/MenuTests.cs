@@ -46,7 +46,7 @@ public class MenuTests
 		Launch.Until(() => Shown("HelpView"), 2);
 		Assert.Equal("Title_Menu", Player.SceneName);
 
-		foreach (var (button, scene) in new[] { ("Button_MiniDoll", "MiniDoll"), ("Button_Record", "Record"), ("Button_Site", "Credit") })
+		foreach (var (button, scene) in new[] { ("Button_ArLive", "AR"), ("Button_MiniDoll", "MiniDoll"), ("Button_Record", "Record"), ("Button_Site", "Credit") })
 		{
 			Launch.Scene("Title_Menu", data);
 			Player.Run(1);
