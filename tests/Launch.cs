@@ -8,6 +8,13 @@ using Xunit;
 
 static class Launch
 {
+	static readonly System.Collections.Generic.Dictionary<string, float> times = new System.Collections.Generic.Dictionary<string, float>();
+
+	static Launch() { Player.Logged += line => times.TryAdd(line, Time.time); }
+
+	// The game time at which a line was first logged since the last launch.
+	public static float TimeOf(string line) { Assert.True(times.ContainsKey(line), line); return times[line]; }
+
 	public static string NewData()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -20,6 +27,7 @@ static class Launch
 	{
 		data = data ?? NewData();
 		smartar.StandInCamera.HideAll();
+		times.Clear();
 		Player.Start(data);
 		Layouts.Register();
 		Player.LoadScene(scene);
@@ -30,5 +38,15 @@ static class Launch
 	public static void UntilScene(string scene, float seconds = 30) { Until(() => Player.SceneName == scene, seconds); }
 	public static void Tap(string button) { Assert.True(Program.Tap(button), "tap " + button); }
 	public static bool Logged(string line) { return Player.LogLines.Contains(line); }
+	public static bool Shown(string name) { return GameObject.Find(name) != null; }
+
+	public static void CloseHelp()
+	{
+		Until(() => Shown("HelpView") && GameObject.Find("HelpView").transform.localScale.x == 1f);
+		Tap("Button_HelpBack");
+		Until(() => !Shown("HelpView"));
+		Player.Frame();
+	}
+
 	public static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 }

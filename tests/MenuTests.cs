@@ -9,14 +9,6 @@ public class MenuTests
 	static bool Enabled(string button) { return Launch.Find<UIButton>(button).isEnabled; }
 	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
-	static void CloseHelp()
-	{
-		Launch.Until(() => Shown("HelpView") && GameObject.Find("HelpView").transform.localScale.x == 1f);
-		Launch.Tap("Button_HelpBack");
-		Launch.Until(() => !Shown("HelpView"));
-		Player.Frame();
-	}
-
 	[Fact]
 	public void FirstBootShowsTheNoticeOnceAndNextGoesToTheTitle()
 	{
@@ -39,7 +31,7 @@ public class MenuTests
 		Assert.True(Launch.Logged("sound: bgm_title"));
 		Assert.True(Shown("HelpView"));
 		Assert.False(Enabled("Button_Record"));
-		CloseHelp();
+		Launch.CloseHelp();
 		Assert.True(Enabled("Button_Record"));
 
 		Launch.Tap("Button_Help");
@@ -136,7 +128,7 @@ public class MenuTests
 	{
 		string data = Launch.Scene("Record");
 		Player.Run(1);
-		CloseHelp();
+		Launch.CloseHelp();
 		Assert.False(Program.Tap("Button_Play"));
 		SaveManager.openPackage(SaveManager.enumInst.Maker_1);
 		SaveManager.openPackage(SaveManager.enumInst.Maker_3);
@@ -161,10 +153,10 @@ public class MenuTests
 		string data = Launch.Scene("Record");
 		Player.Run(1);
 		Assert.Equal("Help_img_30", Launch.Find<UIGrid>("Grid").GetChild(0).GetComponentInChildren<UISprite>().spriteName);
-		CloseHelp();
+		Launch.CloseHelp();
 		Launch.Tap("Button_Help");
 		Launch.Until(() => Shown("HelpView"), 2);
-		CloseHelp();
+		Launch.CloseHelp();
 		Launch.Tap("Button_Back");
 		Launch.UntilScene("Title_Menu", 3);
 	}
@@ -212,7 +204,7 @@ public class MenuTests
 		Assert.Equal("AR_textA_02", GameObject.Find("AR_textA").GetComponent<UISprite>().spriteName);
 		Assert.Equal(5, Launch.Find<UIGrid>("Grid").GetChildList().size);
 		Assert.Equal("Help_img_24", Launch.Find<UIGrid>("Grid").GetChild(4).GetComponentInChildren<UISprite>().spriteName);
-		CloseHelp();
+		Launch.CloseHelp();
 		Assert.True(Enabled("Button_Reset"));
 		Launch.Tap("Button_Reset");
 		Launch.Until(() => Player.LogLines.Count(l => l == "scene: MiniDoll") == 2, 2);
