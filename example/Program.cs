@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 
 public static class Program
@@ -12,6 +13,8 @@ public static class Program
 		Player.Logged += Console.WriteLine;
 		Player.SceneLoaded += name => Console.WriteLine("buttons: " + string.Join(" ", Buttons()));
 		Player.Start(args.Length > 0 ? args[0] : "player-data");
+		FileSystemWatcher saved = new FileSystemWatcher(Player.DataFolder) { IncludeSubdirectories = true, EnableRaisingEvents = true };
+		saved.Created += (s, e) => Console.WriteLine("saved: " + e.FullPath);
 		Layouts.Register();
 		Player.LoadScene("DownLoad");
 		string line;
