@@ -151,11 +151,12 @@ public static partial class Layouts
 	static void Stamp()
 	{
 		GameObject cam = ArCamera();
+		GameObject stage = Stage<Stamp_LightManager>(null), chara = Chara(null);
 		Stamp_ARChecker checker = O("AR_Checker").AddComponent<Stamp_ARChecker>();
 		checker.m_ManagerName = "StampManager";
 		checker.m_ARScenesName = "AR_Scenes";
-		checker.m_L_Stage = Stage<Stamp_LightManager>(null);
-		checker.m_L_Chara = Chara(null);
+		checker.m_L_Stage = stage;
+		checker.m_L_Chara = chara;
 		Scenes(Markers);
 		StampManager stamp = O("StampManager").AddComponent<StampManager>();
 		stamp.m_Camera = cam;

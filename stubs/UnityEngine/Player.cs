@@ -106,7 +106,8 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.Advance();
-			if (WWW.pending > 0) System.Threading.Thread.Sleep(1);
+			// While a request is in flight, game time runs no faster than real time.
+			if (WWW.pending > 0) WWW.finished.WaitOne((int)(DeltaTime * 1000));
 			foreach (MonoBehaviour mb in scripts.ToArray())
 				if (!mb.started && Runs(mb, false)) { mb.started = true; Send(mb, "Start"); }
 			foreach (MonoBehaviour mb in scripts.ToArray()) if (Runs(mb)) Send(mb, "Update");

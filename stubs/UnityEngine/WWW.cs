@@ -14,6 +14,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient http = new HttpClient();
 		internal static int pending;
+		internal static readonly AutoResetEvent finished = new AutoResetEvent(false);
 
 		public readonly string url;
 		byte[] data;
@@ -76,6 +77,7 @@ namespace UnityEngine
 			{
 				done = true;
 				Interlocked.Decrement(ref pending);
+				finished.Set();
 			}
 		}
 
