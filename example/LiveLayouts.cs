@@ -9,6 +9,7 @@ public static partial class Layouts
 	{
 		Player.RegisterScene("AR", ArLive);
 		Player.RegisterScene("Stamp", Stamp);
+		Player.RegisterScene("Dev", Dev);
 	}
 
 	// The marker files the camera knows, one a target: `show marker1.dic` puts the first before it.
@@ -174,5 +175,40 @@ public static partial class Layouts
 		stamp.m_UISupport = Support(ArUi(ArMenuTop.enmSceneType.Stamp));
 		SoundDl();
 		SoundManager();
+	}
+
+	// The test components that no game scene uses.
+	static void Dev()
+	{
+		SoundManager();
+		ArCamera();
+		GameObject dummy = O("ARDummyScene");
+		ARDummyScene ar = dummy.AddComponent<ARDummyScene>();
+		ar.m_Stage = O("stage2", dummy);
+		ar.m_Stage.AddComponent<StageCtrl>();
+		GameObject viewer = O("SceneViewerTest");
+		viewer.AddComponent<Animation>().AddClip(new AnimationClip("Live", 10f), "Live");
+		viewer.AddComponent<ModelAnimation>();
+		viewer.AddComponent<SceneViewerTest>().stage = ar.m_Stage;
+		O("FPSscript").AddComponent<FPSscript>().text = Prefab<TextMesh>("FPS").gameObject;
+		GameObject hidden = O("DisableRenderer");
+		hidden.AddComponent<DisableRenderer>();
+		Render(hidden, "mesh1", "mesh");
+		Render(O("group", hidden), "mesh2", "mesh");
+		GameObject doll = O("AR_Dummy");
+		doll.AddComponent<MeshRenderer>();
+		doll.AddComponent<SphereCollider>();
+		doll.AddComponent<AR_Dummy>();
+		GameObject inst = O("InstController");
+		inst.transform.position = new Vector3(40, 0, 0);
+		inst.AddComponent<InstController>();
+		O("CameraEffector").AddComponent<CameraEffector>().targetID = "target1";
+		soundScript sound = O("soundScript").AddComponent<soundScript>();
+		sound.sound = SoundPrefab();
+		sound.bgm = Clips("dev_bgm_", 1, 30f);
+		sound.se = Clips("dev_se_", 1, 1f);
+		GameObject pages = O("HelpPageController");
+		pages.AddComponent<HelpPageController>();
+		for (int i = 1; i <= 5; i++) O("page_" + i, pages);
 	}
 }
