@@ -119,7 +119,6 @@ public static partial class Layouts
 		Sprite(page, "img", "Help_img_00");
 		Player.MakePrefab(page);
 		help.m_Panel = page;
-		Object.Instantiate(page).name = "page";
 		((GameObject)Object.Instantiate(page)).transform.parent = grid.transform;
 		help.m_HelpAtlas = new GameObject[5];
 		string[] atlases = { "Title", "AR", "MiniDoll", "Record", "Stamp" };

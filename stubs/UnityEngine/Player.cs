@@ -23,13 +23,14 @@ namespace UnityEngine
 		static readonly List<(MonoBehaviour owner, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static int building;
-		static string pendingLevel;
+		static string pendingLevel, loaded;
 
 		public static string DataFolder { get; private set; }
 		public static string SceneName { get; private set; }
 		public static readonly List<string> LogLines = new List<string>();
 		public static readonly List<string> Errors = new List<string>();
 		public static event Action<string> Logged;
+		// Raised at the end of the first frame of a newly loaded scene, once its scripts have started.
 		public static event Action<string> SceneLoaded;
 		internal static string pressedLabel;
 		internal static int touches;
@@ -45,7 +46,7 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 			coroutines.Clear(); endOfFrame.Clear(); invokes.Clear(); pendingDestroy.Clear();
 			LogLines.Clear(); Errors.Clear();
-			pendingLevel = null; SceneName = null; touches = 0; pressedLabel = null;
+			pendingLevel = loaded = null; SceneName = null; touches = 0; pressedLabel = null;
 			Time.Reset();
 		}
 
@@ -135,6 +136,8 @@ namespace UnityEngine
 			endOfFrame.Clear();
 			foreach (Coroutine co in eof) if (co.Alive()) Step(co);
 			DestroyPending();
+			if (loaded != null) SceneLoaded?.Invoke(loaded);
+			loaded = null;
 			LoadPending();
 		}
 
@@ -362,7 +365,7 @@ namespace UnityEngine
 			BeginBuild();
 			build();
 			EndBuild();
-			SceneLoaded?.Invoke(name);
+			loaded = name;
 		}
 	}
 
