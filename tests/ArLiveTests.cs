@@ -15,9 +15,8 @@ public class ArLiveTests
 	}
 
 	static int At(string line) { return Player.LogLines.IndexOf(line); }
-	static bool Active(string name) { return Launch.Shown(name); }
 
-	static void UntilPopup() { Launch.Until(() => Active("Popup") && Launch.Find<UIButton>("Button_Yes").isEnabled && !GameObject.Find("Popup").animation.isPlaying, 90); }
+	static void UntilPopup() { Launch.Until(() => Launch.Shown("Popup") && Launch.Find<UIButton>("Button_Yes").isEnabled && !GameObject.Find("Popup").animation.isPlaying, 90); }
 
 	[Fact]
 	public void AMarkerOpensItsPackageAndPlaysTheLiveThenEncoreOrEnd()
@@ -25,7 +24,7 @@ public class ArLiveTests
 		OpenAr();
 		Assert.False(SaveManager.isOpen(SaveManager.enumInst.Maker_2));
 		StandInCamera.Show(Layouts.MarkerFile(2));
-		Launch.Until(() => Active("doll_chara") && Active("LightCone1"), 60);
+		Launch.Until(() => Launch.Shown("doll_chara") && Launch.Shown("LightCone1"), 60);
 		Assert.True(SaveManager.isOpen(SaveManager.enumInst.Maker_2));
 		Assert.Equal("movie", GameObject.Find("screen1").renderer.material.name);
 		UntilPopup();
@@ -33,8 +32,8 @@ public class ArLiveTests
 			"sound: se_ModelChange", "movie: movie2_e.ogv (3.00 s)", "sound: se_MsgWindow" };
 		Assert.All(order, l => Assert.True(At(l) >= 0, l));
 		Assert.Equal(order.OrderBy(At), order);
-		Assert.True(Active("txt_encore") && !Active("txt_yes"));
-		Assert.False(Active("doll_chara"));
+		Assert.True(Launch.Shown("txt_encore") && !Launch.Shown("txt_yes"));
+		Assert.False(Launch.Shown("doll_chara"));
 		Assert.Equal("screen_dummy", GameObject.Find("screen1").renderer.material.name);
 
 		Player.LogLines.Clear();
@@ -56,14 +55,14 @@ public class ArLiveTests
 		Assert.False(Launch.Logged("movie: movie1.ogv (30.00 s)"));
 		Launch.Tap("Button_Skip");
 		Launch.Until(() => Launch.Logged("movie: movie1.ogv (30.00 s)"), 3);
-		Launch.Until(() => Active("doll_chara"), 5);
+		Launch.Until(() => Launch.Shown("doll_chara"), 5);
 
 		StandInCamera.Hide(Layouts.MarkerFile(1));
-		Launch.Until(() => !Active("ArLiveMenu") && Active("ArMenu"), 3);
+		Launch.Until(() => !Launch.Shown("ArLiveMenu") && Launch.Shown("ArMenu"), 3);
 		Assert.Equal("AR_textA_03", Launch.Find<UISprite>("AR_textA").spriteName);
-		Assert.True(Active("Button_Back") && !Active("Button_Help"));
+		Assert.True(Launch.Shown("Button_Back") && !Launch.Shown("Button_Help"));
 		StandInCamera.Show(Layouts.MarkerFile(1));
-		Launch.Until(() => Active("ArLiveMenu") && !Active("ArMenu"), 3);
+		Launch.Until(() => Launch.Shown("ArLiveMenu") && !Launch.Shown("ArMenu"), 3);
 
 		Launch.Until(() => !Object.FindObjectOfType<ArLiveMenuManager>().IsExec, 3);
 		float start = Time.time;
@@ -78,7 +77,7 @@ public class ArLiveTests
 	{
 		OpenAr();
 		StandInCamera.Show(Layouts.MarkerFile(8));
-		Launch.Until(() => Active("doll_chara"), 30);
+		Launch.Until(() => Launch.Shown("doll_chara"), 30);
 		Assert.InRange(Launch.TimeOf("sound: se_ModelChange") - Launch.TimeOf("sound: se_Applause"), 7.5f, 8.5f);
 		float start = Time.time;
 		Launch.Until(() => Launch.Logged("movie: movie1_e.ogv (3.00 s)"), 30);
@@ -92,7 +91,7 @@ public class ArLiveTests
 	{
 		OpenAr();
 		StandInCamera.Show(Layouts.MarkerFile(1));
-		Launch.Until(() => Active("doll_chara") && Active("LightCone1"), 30);
+		Launch.Until(() => Launch.Shown("doll_chara") && Launch.Shown("LightCone1"), 30);
 		Player.Run(0.5f);
 		Transform stage = GameObject.Find("stage2").transform;
 		bool[] lights = new bool[4];
@@ -103,14 +102,14 @@ public class ArLiveTests
 			Player.Run(0.5f);
 			Player.Touch(0);
 			Player.Run(0.5f);
-			lights[i] = Active("LightCone1");
+			lights[i] = Launch.Shown("LightCone1");
 			scales[i] = stage.localScale.x;
 		}
 		Assert.Equal(new[] { false, false, false, true }, lights);
 		Assert.Equal(new[] { 1f, 0f, 1f, 1f }, scales);
 		Player.Touch(2);
 		Player.Run(1);
-		Assert.True(Active("LightCone1"));
+		Assert.True(Launch.Shown("LightCone1"));
 	}
 
 	[Fact]
@@ -118,7 +117,7 @@ public class ArLiveTests
 	{
 		OpenAr();
 		Launch.Tap("Button_Help");
-		Launch.Until(() => Active("HelpView"), 2);
+		Launch.Until(() => Launch.Shown("HelpView"), 2);
 		Assert.Equal("Help_img_13", Launch.Find<UIGrid>("Grid").GetChild(3).GetComponentInChildren<UISprite>().spriteName);
 		Launch.CloseHelp();
 		Launch.Tap("Button_Reset");

@@ -34,7 +34,7 @@ static class Launch
 		return data;
 	}
 
-	public static void Until(Func<bool> condition, float seconds = 30) { Assert.True(Player.RunUntil(condition, seconds), "timed out in " + Player.SceneName + ": " + string.Join("\n", Player.LogLines.GetRange(System.Math.Max(0, Player.LogLines.Count - 15), System.Math.Min(15, Player.LogLines.Count)))); }
+	public static void Until(Func<bool> condition, float seconds = 30) { if (!Player.RunUntil(condition, seconds)) Assert.Fail("timed out in " + Player.SceneName + ": " + string.Join("\n", Player.LogLines.GetRange(System.Math.Max(0, Player.LogLines.Count - 15), System.Math.Min(15, Player.LogLines.Count)))); }
 	public static void UntilScene(string scene, float seconds = 30) { Until(() => Player.SceneName == scene, seconds); }
 	public static void Tap(string button) { Assert.True(Program.Tap(button), "tap " + button); }
 	public static bool Logged(string line) { return Player.LogLines.Contains(line); }

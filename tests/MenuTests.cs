@@ -7,7 +7,6 @@ using Xunit;
 public class MenuTests
 {
 	static bool Enabled(string button) { return Launch.Find<UIButton>(button).isEnabled; }
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
 	[Fact]
 	public void FirstBootShowsTheNoticeOnceAndNextGoesToTheTitle()
@@ -29,13 +28,13 @@ public class MenuTests
 		string data = Launch.Scene("Title_Menu");
 		Player.Run(1);
 		Assert.True(Launch.Logged("sound: bgm_title"));
-		Assert.True(Shown("HelpView"));
+		Assert.True(Launch.Shown("HelpView"));
 		Assert.False(Enabled("Button_Record"));
 		Launch.CloseHelp();
 		Assert.True(Enabled("Button_Record"));
 
 		Launch.Tap("Button_Help");
-		Launch.Until(() => Shown("HelpView"), 2);
+		Launch.Until(() => Launch.Shown("HelpView"), 2);
 		Assert.Equal("Title_Menu", Player.SceneName);
 
 		foreach (var (button, scene) in new[] { ("Button_ArLive", "AR"), ("Button_MiniDoll", "MiniDoll"), ("Button_Record", "Record"), ("Button_Site", "Credit") })
@@ -45,7 +44,7 @@ public class MenuTests
 			Launch.Tap(button);
 			Assert.True(Launch.Logged("sound: se_OK"));
 			Assert.False(Enabled(button));
-			Launch.Until(() => Shown("Loading"), 3);
+			Launch.Until(() => Launch.Shown("Loading"), 3);
 			Launch.UntilScene(scene, 1);
 		}
 	}
@@ -77,7 +76,7 @@ public class MenuTests
 
 		UICenterOnChild center = Launch.Find<UICenterOnChild>("Grid");
 		Assert.Equal(grid.GetChild(0).gameObject, center.centeredObject);
-		Assert.False(Shown("Button_Cursor_L"));
+		Assert.False(Launch.Shown("Button_Cursor_L"));
 		Assert.True(Enabled("Button_Cursor_R"));
 		Assert.False(Enabled("Button_Ok"));
 		Launch.Tap("Button_Cursor_R");
@@ -97,7 +96,7 @@ public class MenuTests
 		Assert.Equal(grid.GetChild(1).gameObject, center.centeredObject);
 
 		Launch.Tap("Button_HelpBack");
-		Launch.Until(() => !Shown("HelpView"), 2);
+		Launch.Until(() => !Launch.Shown("HelpView"), 2);
 		Player.Frame();
 		Assert.True(Enabled("Button_ArLive"));
 	}
@@ -155,7 +154,7 @@ public class MenuTests
 		Assert.Equal("Help_img_30", Launch.Find<UIGrid>("Grid").GetChild(0).GetComponentInChildren<UISprite>().spriteName);
 		Launch.CloseHelp();
 		Launch.Tap("Button_Help");
-		Launch.Until(() => Shown("HelpView"), 2);
+		Launch.Until(() => Launch.Shown("HelpView"), 2);
 		Launch.CloseHelp();
 		Launch.Tap("Button_Back");
 		Launch.UntilScene("Title_Menu", 3);
@@ -209,7 +208,7 @@ public class MenuTests
 		Launch.Tap("Button_Reset");
 		Launch.Until(() => Player.LogLines.Count(l => l == "scene: MiniDoll") == 2, 2);
 		Player.Run(1);
-		Assert.False(Shown("HelpView"));
+		Assert.False(Launch.Shown("HelpView"));
 		Launch.Tap("Button_Back");
 		Launch.UntilScene("Title_Menu", 2);
 	}

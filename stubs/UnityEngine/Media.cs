@@ -30,7 +30,6 @@ namespace UnityEngine
 		readonly List<string> queue = new List<string>();
 		public AnimationClip clip;
 		public bool playAutomatically = true;
-		internal bool seen;
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -92,7 +91,6 @@ namespace UnityEngine
 
 		internal void Activated()
 		{
-			seen = true;
 			if (playAutomatically && clip != null) Play(clip.name);
 		}
 

@@ -16,7 +16,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> layouts = new Dictionary<string, Action>();
 		static readonly List<GameObject> sceneObjects = new List<GameObject>();
 		static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
-		static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
+		static readonly List<Component> pendingAwake = new List<Component>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Coroutine> endOfFrame = new List<Coroutine>();
@@ -77,7 +77,7 @@ namespace UnityEngine
 				go.prefab = true;
 				sceneObjects.Remove(go);
 				foreach (Component c in go.components)
-					if (c is MonoBehaviour mb) { scripts.Remove(mb); pendingAwake.Remove(mb); }
+					{ if (c is MonoBehaviour mb) scripts.Remove(mb); pendingAwake.Remove(c); }
 			}
 		}
 
@@ -230,22 +230,29 @@ namespace UnityEngine
 		internal static void EndBuild()
 		{
 			if (--building > 0) return;
-			List<MonoBehaviour> list = new List<MonoBehaviour>(pendingAwake);
+			List<Component> list = new List<Component>(pendingAwake);
 			pendingAwake.Clear();
-			foreach (MonoBehaviour mb in list) if (!mb.destroyed && mb.gameObject.activeInHierarchy) Wake(mb);
-			foreach (Component c in ActiveComponents(typeof(Animation))) if (!((Animation)c).seen) ((Animation)c).Activated();
+			foreach (Component c in list) if (!c.destroyed && c.gameObject.activeInHierarchy) Wake(c);
 		}
 
+		// Scripts are woken (Awake, OnEnable) and animations play automatically when their object becomes active.
 		internal static void Added(Component c)
 		{
-			if (!(c is MonoBehaviour mb) || c.gameObject.prefab) return;
-			scripts.Add(mb);
-			if (building > 0) pendingAwake.Add(mb);
-			else if (mb.gameObject.activeInHierarchy) Wake(mb);
+			if (c.gameObject.prefab) return;
+			if (c is MonoBehaviour mb) scripts.Add(mb);
+			else if (!(c is Animation)) return;
+			if (building > 0) pendingAwake.Add(c);
+			else if (c.gameObject.activeInHierarchy) Wake(c);
 		}
 
-		static void Wake(MonoBehaviour mb)
+		static void Wake(Component c)
 		{
+			if (c is Animation a)
+			{
+				a.Activated();
+				return;
+			}
+			if (!(c is MonoBehaviour mb)) return;
 			if (!mb.awakened)
 			{
 				mb.awakened = true;
@@ -270,11 +277,7 @@ namespace UnityEngine
 			if (building > 0 || root.prefab) return;
 			foreach (GameObject go in Hierarchy(root))
 				if (go.activeInHierarchy)
-					foreach (Component c in go.components.ToArray())
-					{
-						if (c is MonoBehaviour mb && scripts.Contains(mb)) Wake(mb);
-						else if (c is Animation a) a.Activated();
-					}
+					foreach (Component c in go.components.ToArray()) if (!c.destroyed) Wake(c);
 		}
 
 		internal static void Deactivating(GameObject root)

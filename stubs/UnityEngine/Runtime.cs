@@ -158,8 +158,7 @@ namespace UnityEngine
 	// The stand-in renders nothing, so there is no graphics state for a native plug-in to touch.
 	public static class GL
 	{
-		public static int pluginEvents;
-		public static void IssuePluginEvent(int eventID) { pluginEvents++; }
+		public static void IssuePluginEvent(int eventID) { }
 		public static void InvalidateState() { }
 	}
 
