@@ -248,7 +248,7 @@ public static partial class Layouts
 		Button(liveMenu.m_PopupPhoto, "Button_ShareNo", liveMenu, "PushShareNo");
 		liveMenu.m_Logo = Sprite(live, "Logo", "AR_LD_logo").gameObject;
 		liveMenu.m_SignList = new List<GameObject>();
-		for (int i = 1; i <= 7; i++)
+		for (int i = 1; i <= 8; i++)
 		{
 			UISprite sign = Sprite(live, "sign_" + i, "AR_LD_sign_" + i);
 			Anim(sign.gameObject, "AR_LD_sign_in", "AR_LD_sign_out");

@@ -95,12 +95,15 @@ public class DevTests
 		Assert.True(stamp > 0);
 		Marshal.FreeHGlobal(image);
 
+		ulong frames = ar.cameraFrameCount_;
 		ar.restartController();
 		Player.Run(0.3f);
-		Assert.True(Recognized(ar, "target2"));
-		ar.reCreateController(RecognitionMode.RECOGNITION_MODE_TARGET_TRACKING);
+		Assert.True(Recognized(ar, "target2") && ar.cameraFrameCount_ < frames);
+		Assert.Equal(2, ar.recogCount_.Length);
+		ar.reCreateController(RecognitionMode.RECOGNITION_MODE_SCENE_MAPPING);
 		Player.Run(0.3f);
 		Assert.True(Recognized(ar, "target2"));
+		Assert.Single(ar.recogCount_);
 
 		string map = Path.Combine(Player.DataFolder, "scene.map");
 		ar.loadSceneMap(map);

@@ -36,7 +36,12 @@ static class Launch
 
 	public static void Until(Func<bool> condition, float seconds = 30) { if (!Player.RunUntil(condition, seconds)) Assert.Fail("timed out in " + Player.SceneName + ": " + string.Join("\n", Player.LogLines.GetRange(System.Math.Max(0, Player.LogLines.Count - 15), System.Math.Min(15, Player.LogLines.Count)))); }
 	public static void UntilScene(string scene, float seconds = 30) { Until(() => Player.SceneName == scene, seconds); }
-	public static void Tap(string button) { Assert.True(Program.Tap(button), "tap " + button); }
+	public static void Tap(string button)
+	{
+		int lines = Player.LogLines.Count;
+		Assert.True(Program.Tap(button), "tap " + button);
+		Assert.DoesNotContain(Player.LogLines.GetRange(lines, Player.LogLines.Count - lines), l => l.StartsWith("Exception in "));
+	}
 	public static bool Logged(string line) { return Player.LogLines.Contains(line); }
 	public static bool Shown(string name) { return GameObject.Find(name) != null; }
 

@@ -15,7 +15,7 @@ public class PhotoTests
 		Launch.Scene("AR", Content.Downloaded());
 		Player.Run(1);
 		Launch.CloseHelp();
-		StandInCamera.Show(Layouts.MarkerFile(1));
+		StandInCamera.Show(Layouts.MarkerFile(8));
 		Launch.Until(() => Launch.Shown("Button_Camera") && !Menu.IsExec, 60);
 		Launch.Tap("Button_Camera");
 		Launch.Until(() => PhotoMode, 5);

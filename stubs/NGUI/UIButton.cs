@@ -22,7 +22,16 @@ public class EventDelegate
 	{
 		if (target == null) return;
 		MethodInfo m = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-		m.Invoke(target, null);
+		try
+		{
+			m.Invoke(target, null);
+		}
+		catch (TargetInvocationException e)
+		{
+			// Like an exception in a script's message: logged, and the player goes on.
+			Exception inner = e.InnerException ?? e;
+			Player.Log("Exception in " + target.GetType().Name + "." + methodName + ": " + inner.GetType().Name + ": " + inner.Message + "\n" + inner.StackTrace);
+		}
 	}
 
 	public static void Execute(List<EventDelegate> list)

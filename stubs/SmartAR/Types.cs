@@ -65,7 +65,7 @@ namespace smartar {
     }
 
     /// <summary>
-    /// A triangle in camera image pixels; init points and landmarks seen inside a mask are masked.
+    /// A triangle in camera image pixels; the stand-in keeps the masks it is given and masks no point.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct Triangle2 {
@@ -73,7 +73,7 @@ namespace smartar {
     }
 
     /// <summary>
-    /// A 3D point of the map in target coordinates; state_ is 0 when tracked, 1 when masked.
+    /// A 3D point of the map in target coordinates; state_ is 0 (tracked): the stand-in tracks every landmark.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct Landmark {

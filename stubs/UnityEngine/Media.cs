@@ -45,8 +45,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
-		public bool Play() { return clip != null && Play(clip.name); }
-
 		// Stops the other clips; a clip that is already playing goes on without rewinding.
 		public bool Play(string name)
 		{

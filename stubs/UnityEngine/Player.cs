@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static string DataFolder { get; private set; }
 		public static string SceneName { get; private set; }
 		public static readonly List<string> LogLines = new List<string>();
-		public static readonly List<string> Errors = new List<string>();
 		public static event Action<string> Logged;
 		// Raised at the end of the first frame of a newly loaded scene, once its scripts have started.
 		public static event Action<string> SceneLoaded;
@@ -45,7 +44,7 @@ namespace UnityEngine
 			Directory.CreateDirectory(Application.persistentDataPath);
 			PlayerPrefs.Load();
 			coroutines.Clear(); endOfFrame.Clear(); invokes.Clear(); pendingDestroy.Clear();
-			LogLines.Clear(); Errors.Clear();
+			LogLines.Clear();
 			pendingLevel = loaded = null; SceneName = null; touches = 0; pressedLabel = null;
 			Time.Reset();
 		}
@@ -160,7 +159,6 @@ namespace UnityEngine
 			{
 				Exception inner = e.InnerException ?? e;
 				string text = "Exception in " + mb.GetType().Name + "." + name + ": " + inner.GetType().Name + ": " + inner.Message + "\n" + inner.StackTrace;
-				Errors.Add(text);
 				Log(text);
 				return null;
 			}

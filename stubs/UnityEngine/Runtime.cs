@@ -43,7 +43,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string temporaryCachePath { get { return Path.Combine(Player.DataFolder, "cache"); } }
 		public static string persistentDataPath { get { return Path.Combine(Player.DataFolder, "files"); } }
-		public static string loadedLevelName { get { return Player.SceneName; } }
 		public static void LoadLevel(string name) { Player.LoadLevel(name); }
 		public static void OpenURL(string url) { Player.Log("open url: " + url); }
 	}
@@ -62,8 +61,7 @@ namespace UnityEngine
 			{
 				string[] p = line.Split('\t');
 				if (p.Length != 3) continue;
-				values[p[0]] = p[1] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture)
-					: p[1] == "float" ? (object)float.Parse(p[2], CultureInfo.InvariantCulture) : p[2];
+				values[p[0]] = p[1] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -78,7 +76,7 @@ namespace UnityEngine
 		{
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> kv in values)
-				lines.Add(kv.Key + "\t" + (kv.Value is int ? "int" : kv.Value is float ? "float" : "string") + "\t" + Convert.ToString(kv.Value, CultureInfo.InvariantCulture));
+				lines.Add(kv.Key + "\t" + (kv.Value is int ? "int" : "float") + "\t" + Convert.ToString(kv.Value, CultureInfo.InvariantCulture));
 			File.WriteAllLines(FilePath, lines);
 		}
 
@@ -86,8 +84,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static float GetFloat(string key, float defaultValue = 0) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static void SetString(string key, string value) { Set(key, value); }
-		public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 
 		public static void DeleteAll()
@@ -101,7 +97,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Player.Log("log: " + message); }
-		public static void LogWarning(object message) { Player.Log("warning: " + message); }
 		public static void LogError(object message) { Player.Log("error: " + message); }
 	}
 
