@@ -3,7 +3,6 @@
 // Behaviours whose enabled flag the game switches.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 [Serializable]
@@ -20,18 +19,8 @@ public class EventDelegate
 
 	public void Execute()
 	{
-		if (target == null) return;
-		MethodInfo m = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-		try
-		{
-			m.Invoke(target, null);
-		}
-		catch (TargetInvocationException e)
-		{
-			// Like an exception in a script's message: logged, and the player goes on.
-			Exception inner = e.InnerException ?? e;
-			Player.Log("Exception in " + target.GetType().Name + "." + methodName + ": " + inner.GetType().Name + ": " + inner.Message + "\n" + inner.StackTrace);
-		}
+		// Sent like a script's message: an exception in the handler is logged and the player goes on.
+		if (target != null) Player.Send(target, methodName);
 	}
 
 	public static void Execute(List<EventDelegate> list)

@@ -147,7 +147,8 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		internal static object Send(MonoBehaviour mb, string name, params object[] args)
+		// Calls a script's method by name; an exception it throws is logged and the player goes on.
+		public static object Send(MonoBehaviour mb, string name, params object[] args)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name, args.Length);
 			if (m == null) return null;
