@@ -7,7 +7,7 @@ using Xunit;
 public class ArLiveTests
 {
 	// The AR scene after a launch that downloaded the content, its first-visit help closed.
-	static void OpenAr()
+	internal static void OpenAr()
 	{
 		Launch.Scene("AR", Content.Downloaded());
 		Player.Run(1);

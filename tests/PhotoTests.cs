@@ -12,9 +12,7 @@ public class PhotoTests
 	[Fact]
 	public void APhotoIsSavedPutInTheGalleryPreviewedAndSharedOrCancelled()
 	{
-		Launch.Scene("AR", Content.Downloaded());
-		Player.Run(1);
-		Launch.CloseHelp();
+		ArLiveTests.OpenAr();
 		StandInCamera.Show(Layouts.MarkerFile(8));
 		Launch.Until(() => Launch.Shown("Button_Camera") && !Menu.IsExec, 60);
 		Launch.Tap("Button_Camera");
