@@ -548,6 +548,7 @@ public class ARLiveManager : AR_BaseSceneManager {
         case 4:
             // ムービー終了待ち
             if(m_Movie.isPlaying() == false) {
+                m_Skip = false;
                 m_MasterTime = 0.0f;
                 m_SeStep = 1;
             
@@ -674,14 +675,16 @@ public class ARLiveManager : AR_BaseSceneManager {
 
         // ムービー終了待ち
         if(m_Movie.isPlaying() == false) {
+            m_Skip = false;
             m_Movie.stopMovie();
             OnScreen(false);
             SceneTypeP = (SceneType)m_SceneType + 1;
         }
         // MakerType_8専用調整
-        if(MakerType == eumMakerType.MakerType_8) {
+        else if(MakerType == eumMakerType.MakerType_8) {
             liveElapsedTime += Time.deltaTime;
             if(liveElapsedTime >= 17.25f) {
+                m_Skip = false;
                 m_Movie.stopMovie();
                 OnScreen(false);
                 SceneTypeP = (SceneType)m_SceneType + 1;
@@ -771,6 +774,7 @@ public class ARLiveManager : AR_BaseSceneManager {
     // ライブエンドコメント
     private void LiveEndComment() {
         if(m_Movie.isPlaying() == false) {
+            m_Skip = false;
             SceneTypeP = (SceneType)m_SceneType + 1;
         }
 

@@ -24,7 +24,7 @@ public class ARLive_LightManager : LightManager {
         base.Start();
 
         // LightObjectsグループを一時的に有効にする
-        bool parentState = this.transform.parent.gameObject.activeSelf;
+        bool parentState = AllLightObject.transform.parent.gameObject.activeSelf;
         AllLightObject.transform.parent.gameObject.SetActive(true);
         LightMark[] lightMarkList = AllLightObject.GetComponentsInChildren<LightMark>();
         m_LightCone = new GameObject[m_LightConeList.Length];

@@ -131,8 +131,8 @@ public class AR_Movie : MonoBehaviour {
 			m_sound.resumeBGM();
 			m_playMovie = true;
 		}else{
-			m_Pause = false;
 			resumeMovie();
+			m_Pause = false;
 		}
 	}
 	

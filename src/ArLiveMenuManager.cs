@@ -603,7 +603,7 @@ public class ArLiveMenuManager : MonoBehaviour
 			{
 				m_bPhotoTake = true;
 				m_Logo.SetActive(true);
-				m_Camera.cullingMask &= 65535 ^ (1 << LayerMask.NameToLayer(("UIMenu")));
+				m_Camera.cullingMask &= ~(1 << LayerMask.NameToLayer(("UIMenu")));
 			}
 		}
 	}

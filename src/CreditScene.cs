@@ -72,7 +72,7 @@ public class CreditScene : MonoBehaviour {
 
 	void PopupInProc()
 	{
-		if(!animation.isPlaying)
+		if(!m_Popup.animation.isPlaying)
 		{
 			m_eSeq = enmSeq.PopupMain;
 		}
@@ -82,7 +82,7 @@ public class CreditScene : MonoBehaviour {
 	}
 	void PopupOutProc()
 	{
-		if(!animation.isPlaying)
+		if(!m_Popup.animation.isPlaying)
 		{
 			m_eSeq = enmSeq.Main;
 		}

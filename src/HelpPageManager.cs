@@ -258,7 +258,7 @@ public class HelpPageManager : MonoBehaviour
 			if( sprite )
 			{
 				// atlasを結び付ける
-				GameObject atlasObj = Instantiate(m_HelpAtlas[(int)eType]) as GameObject;
+				GameObject atlasObj = m_HelpAtlas[(int)eType];
 				if( atlasObj)
 				{
 					sprite.atlas = atlasObj.GetComponent<UIAtlas>();

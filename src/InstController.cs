@@ -13,6 +13,7 @@ public class InstController : MonoBehaviour
 	
 	public void Update()
 	{
+		if(!instrument) return;
 		Vector3 p1 = this.transform.position;
 		Vector3 p2 = soundManager.Instance.transform.position;
 		if(Vector3.Distance(p1,p2) > threshold)

@@ -268,7 +268,7 @@ public class SmartARController : MonoBehaviour
         }
         else
         {
-            if (creating || newSettings.focusMode != cameraDeviceSettings.focusMode)
+            if (creating || (enabled_ && newSettings.focusMode != cameraDeviceSettings.focusMode))
             {
                 var supportedModes = new smartar.FocusMode[32];
                 var numSupported = cameraDevice_.GetSupportedFocusMode(supportedModes);
@@ -496,7 +496,7 @@ public class SmartARController : MonoBehaviour
     {
         recognizerSettings.recognitionMode = smartar.RecognitionMode.RECOGNITION_MODE_SCENE_MAPPING;
         recognizerSettings.sceneMappingInitMode = smartar.SceneMappingInitMode.SCENE_MAPPING_INIT_MODE_TARGET;
-        recognizerSettings.targets = new TargetEntry[] { recognizerSettings.targets[0] };
+        recognizerSettings.targets = recognizerSettings.targets.Take(1).ToArray();
         sceneMapFilePath_ = filePath;
         isLoadSceneMap_ = true;
         restartController();

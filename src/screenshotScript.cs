@@ -6,6 +6,7 @@ using UnityEngine;
 public class screenshotScript : MonoBehaviour
 {
 	GameObject tgtObj;
+	Texture2D previewTex;
 
 	bool isRegister;
 	private string dataPath;
@@ -119,7 +120,9 @@ public class screenshotScript : MonoBehaviour
 		WWW www = new WWW( "file://"+ this.latestScreenshotPath.Replace( "\\", "/" ) );
 		yield return www;
 
-		this.tgtObj.renderer.material.mainTexture = www.texture;
+		Destroy(this.previewTex);
+		this.previewTex = www.texture;
+		this.tgtObj.renderer.material.mainTexture = this.previewTex;
 		www.Dispose();
 	}
 

@@ -330,7 +330,7 @@ public void resumeInst()
 	{
 		if(obj[i].GetComponent<soundEntityScript>().isInst)
 		{
-			obj[i].GetComponent<soundEntityScript>().play();
+			obj[i].GetComponent<soundEntityScript>().resume();
 		}
 	}
 }

@@ -73,13 +73,37 @@ public class ArLiveTests
 	}
 
 	[Fact]
+	public void ASkipInTheFrameAMovieEndsMovesOnOneStep()
+	{
+		OpenAr();
+		ARLiveManager live = Object.FindObjectOfType<ARLiveManager>();
+		AR_Movie movie = live.m_MovieDummy.GetComponent<AR_Movie>();
+		StandInCamera.Show(Layouts.MarkerFile(1));
+		ARLiveManager.SceneType[] states = { ARLiveManager.SceneType.LIVE_START_COMMENT, ARLiveManager.SceneType.LIVE, ARLiveManager.SceneType.LIVE_END_COMMENT };
+		foreach (ARLiveManager.SceneType state in states)
+		{
+			Launch.Until(() => live.SceneTypeP == state && movie.isPlaying(), 60);
+			Launch.Until(() => !movie.isPlaying(), 40);
+			Launch.Tap("Button_Skip");
+			Assert.Equal(state + 1, live.SceneTypeP);
+		}
+		UntilPopup();
+	}
+
+	[Fact]
 	public void TheEighthMarkerSkipsItsCommentsAndCutsTheLiveAt17Seconds()
 	{
 		OpenAr();
 		StandInCamera.Show(Layouts.MarkerFile(8));
 		Launch.Until(() => Launch.Shown("doll_chara"), 30);
 		Assert.InRange(Launch.TimeOf("sound: se_ModelChange") - Launch.TimeOf("sound: se_Applause"), 7.5f, 8.5f);
+		ARLiveManager live = Object.FindObjectOfType<ARLiveManager>();
+		Launch.Until(() => live.SceneTypeP == ARLiveManager.SceneType.LIVE, 5);
 		float start = Time.time;
+		// a skip in the frame of the cut moves on one step
+		for (float elapsed = Time.deltaTime; elapsed < 17.25f; elapsed += Time.deltaTime) Player.Frame();
+		Launch.Tap("Button_Skip");
+		Assert.Equal(ARLiveManager.SceneType.LIVE_END, live.SceneTypeP);
 		Launch.Until(() => Launch.Logged("movie: movie1_e.ogv (3.00 s)"), 30);
 		Assert.InRange(Time.time - start, 17.25f, 17.5f);
 		UntilPopup();
@@ -155,8 +179,11 @@ public class ArLiveTests
 		Player.Run(2);
 		Assert.False(inst.audio.isPlaying);
 		Assert.True(inst);
+		GameObject playing = sm.performInst(0);
+		Player.Run(1);
 		sm.resumeInst();
 		Assert.True(inst.audio.isPlaying);
+		Assert.True(playing.audio.time > 0.9f);
 		sm.muteSE();
 		sm.ReleaseInst();
 		Player.Frame();

@@ -44,6 +44,10 @@ public class DevTests
 		SaveManager.DebugSceneCountDraw(SaveManager.SceneCountID.Stamp, "Stamp");
 		Assert.Contains("Stamp COUNT :1", GUI.Drawn);
 
+		Object.Destroy(soundManager.Instance.gameObject);
+		Player.Run(0.1f);
+		Assert.DoesNotContain(Player.LogLines, l => l.StartsWith("Exception in InstController"));
+
 		Press("Back NextScene1");
 		Launch.UntilScene("Title_Menu", 0.1f);
 	}
@@ -76,6 +80,7 @@ public class DevTests
 	{
 		Launch.Scene("Dev");
 		SmartARController ar = Object.FindObjectOfType<SmartARController>();
+		ar.cameraDeviceSettings_ = new SmartARController.CameraDeviceSettings { focusMode = FocusMode.FOCUS_MODE_FIXED };
 		StandInCamera.Show(Layouts.MarkerFile(2));
 		Player.Run(0.3f);
 		Assert.True(Recognized(ar, "target2") && !Recognized(ar, "target1"));

@@ -38,7 +38,8 @@ public class PhotoTests
 		Assert.True(Launch.Logged("gallery: " + Path.GetFileNameWithoutExtension(shots[0])));
 		Player.Run(1);
 		Assert.True(GameObject.Find("Preview").transform.localScale.y > 0.9f);
-		Assert.Equal(720, ((Texture2D)GameObject.Find("Screenshot").renderer.material.mainTexture).width);
+		Texture first = GameObject.Find("Screenshot").renderer.material.mainTexture;
+		Assert.Equal(720, first.width);
 
 		Launch.Tap("Button_ShareYes");
 		Player.Run(0.5f);
@@ -51,9 +52,14 @@ public class PhotoTests
 		Launch.Tap("Button_Photo");
 		Launch.Until(() => Launch.Logged("sound: se_MsgWindow") && !GameObject.Find("PopupPhoto").animation.isPlaying, 5);
 		Assert.True(Launch.Logged("sound: se_Shutter"));
+		Assert.False(first);
 		Launch.Tap("Button_ShareNo");
 		Player.Run(0.5f);
 		Assert.DoesNotContain(Player.LogLines, l => l.StartsWith("share:"));
 		Assert.True(movie.isPlaying && !movie.pause);
+		AR_Movie live = Object.FindObjectOfType<ARLiveManager>().m_MovieDummy.GetComponent<AR_Movie>();
+		live.pauseMovie();
+		live.playMovie();
+		Assert.False(movie.pause);
 	}
 }
