@@ -51,7 +51,7 @@ public class ARLiveManager : AR_BaseSceneManager {
     const float BALCK_OUT_ALPHA     = 0.5f; // 背景アルファ設定
     const float BALCK_OUT_TIME      = 2.0f; // 背景フェード時間
     const int MOVE_WAIT =5;                 // ムービ遅延フレーム数
-    const float MOVIE_S_TIME = 0.16666666666666666666666666666666666666666666666666666666666666666666666666666666666666666667f;
+    const float MOVIE_S_TIME = 1.0f / 60.0f * 10.0f;
 
     private ARLive_Chara m_ARChara;
     private ARLive_Stage m_ARStage;
@@ -400,7 +400,7 @@ public class ARLiveManager : AR_BaseSceneManager {
     // ムービーのシーン別ファイル名、SEナンバー設定関数
     private void SetMovieData(int no) {
         int maker = (int)MakerType;
-        if(maker == 7) {
+        if(MakerType == eumMakerType.MakerType_8) {
             m_Movie.setPath(m_sMovieName[maker, no], m_MovieSoundNo[maker, no]);
         } else {
             m_Movie.setPath(m_sMovieName[maker, no], m_MovieSoundNo[maker, no]);
@@ -462,7 +462,7 @@ public class ARLiveManager : AR_BaseSceneManager {
         // マスタータイムリセット
         m_MasterTime = 0.0f;
 
-        SceneTypeP = (SceneType)m_SceneType + 1;
+        SceneTypeP = m_SceneType + 1;
     }
 
     // 画面を黒くする
@@ -482,7 +482,7 @@ public class ARLiveManager : AR_BaseSceneManager {
             m_ARStage.GetAnimationState(ARLive_Stage.MotionID.Screen).speed = 1.0f;
 
             m_MasterTime = 0.0f;
-            SceneTypeP = (SceneType)m_SceneType + 1;
+            SceneTypeP = m_SceneType + 1;
             break;
         }
     }
@@ -506,7 +506,7 @@ public class ARLiveManager : AR_BaseSceneManager {
             break;
         case 2:
             if (m_MasterTime > 5.0f) {
-                SceneTypeP = (SceneType)m_SceneType + 1;
+                SceneTypeP = m_SceneType + 1;
             }
             break;
         }
@@ -554,7 +554,7 @@ public class ARLiveManager : AR_BaseSceneManager {
             
                 m_Movie.stopMovie();
                 OnScreen(false);
-                SceneTypeP = (SceneType)m_SceneType + 1;
+                SceneTypeP = m_SceneType + 1;
             }
 
             // スキップチェック
@@ -566,7 +566,7 @@ public class ARLiveManager : AR_BaseSceneManager {
                 m_Movie.stopMovie();
                 OnScreen(false);
                 
-                SceneTypeP = (SceneType)m_SceneType + 1;
+                SceneTypeP = m_SceneType + 1;
             }
             break;
         }
@@ -662,7 +662,7 @@ public class ARLiveManager : AR_BaseSceneManager {
             m_SubStep++;
             break;
         case 10:
-            SceneTypeP = (SceneType)m_SceneType + 1;
+            SceneTypeP = m_SceneType + 1;
             liveElapsedTime = 0.0f;
             break;
         }
@@ -678,7 +678,7 @@ public class ARLiveManager : AR_BaseSceneManager {
             m_Skip = false;
             m_Movie.stopMovie();
             OnScreen(false);
-            SceneTypeP = (SceneType)m_SceneType + 1;
+            SceneTypeP = m_SceneType + 1;
         }
         // MakerType_8専用調整
         else if(MakerType == eumMakerType.MakerType_8) {
@@ -687,7 +687,7 @@ public class ARLiveManager : AR_BaseSceneManager {
                 m_Skip = false;
                 m_Movie.stopMovie();
                 OnScreen(false);
-                SceneTypeP = (SceneType)m_SceneType + 1;
+                SceneTypeP = m_SceneType + 1;
             }
         }
         // タッチスタートチェック
@@ -701,7 +701,7 @@ public class ARLiveManager : AR_BaseSceneManager {
             m_Skip = false;
             m_Movie.stopMovie();
             OnScreen(false);
-            SceneTypeP = (SceneType)m_SceneType + 1;
+            SceneTypeP = m_SceneType + 1;
         }
     }
 
@@ -765,7 +765,7 @@ public class ARLiveManager : AR_BaseSceneManager {
             m_SubStep++;
             break;
         case 7:
-            SceneTypeP = (SceneType)m_SceneType + 1;
+            SceneTypeP = m_SceneType + 1;
             break;
         }
 
@@ -775,13 +775,13 @@ public class ARLiveManager : AR_BaseSceneManager {
     private void LiveEndComment() {
         if(m_Movie.isPlaying() == false) {
             m_Skip = false;
-            SceneTypeP = (SceneType)m_SceneType + 1;
+            SceneTypeP = m_SceneType + 1;
         }
 
         // スキップ処理
         if(m_Skip) {
             m_Skip = false;
-            SceneTypeP = (SceneType)m_SceneType + 1;
+            SceneTypeP = m_SceneType + 1;
         }
     }
 

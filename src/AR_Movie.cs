@@ -175,8 +175,7 @@ public class AR_Movie : MonoBehaviour {
 	}
 	
 	public bool isPlaying(){
-		bool temp = true;
-			return ((m_movieTexture.isPlaying || m_sound.isPlayng() || m_Pause == temp) );
+			return m_movieTexture.isPlaying || m_sound.isPlayng() || m_Pause;
 	}
 	
 	public void setMovieEndPotision(){

@@ -73,7 +73,7 @@ public class ArLiveMenuManager : MonoBehaviour
 	public GameObject m_Logo;				//!< ロゴ.
 	public List<GameObject> m_SignList;		//!< サインリスト.
 
-	private ArMenuTop.enmSceneType m_eSceneType = 0;			//!< シーンの種類.
+	private ArMenuTop.enmSceneType m_eSceneType = ArMenuTop.enmSceneType.AR;			//!< シーンの種類.
 	private enmSeq m_eSeq = enmSeq.Lost;		//!< シーケンス.
 	private enmSeq m_eLostSeq = enmSeq.Comment;//!<ロスト時のシーケンス.
 	private enmState m_eState = enmState.In;	//!< 状態.
@@ -375,7 +375,7 @@ public class ArLiveMenuManager : MonoBehaviour
                     if (PhotoComplete)
                     {
                         m_Logo.SetActive(false);
-                        m_Camera.cullingMask |= (1 << LayerMask.NameToLayer(("UIMenu")));
+                        m_Camera.cullingMask |= (1 << LayerMask.NameToLayer("UIMenu"));
                         m_eState = enmState.Out;
                     }
 				}else if(!m_bPhotoMode || m_eLiveType == enmLiveType.Last){
@@ -603,7 +603,7 @@ public class ArLiveMenuManager : MonoBehaviour
 			{
 				m_bPhotoTake = true;
 				m_Logo.SetActive(true);
-				m_Camera.cullingMask &= ~(1 << LayerMask.NameToLayer(("UIMenu")));
+				m_Camera.cullingMask &= ~(1 << LayerMask.NameToLayer("UIMenu"));
 			}
 		}
 	}
@@ -626,10 +626,9 @@ public class ArLiveMenuManager : MonoBehaviour
 	/// </summary>
 	public void PushSign()
 	{
-		bool bFlag = (true);
 		if(m_eState == enmState.Wait && m_eSeq == enmSeq.Photo)
 		{
-			m_bSignFlag ^= bFlag;
+			m_bSignFlag ^= true;
 			EnableSign(m_bSignFlag, true);
 			if(m_bSignFlag){
 				if(clsSingleton<soundManager>.Instance) clsSingleton<soundManager>.Instance.playSound(soundManager.enmSE.Sign);

@@ -104,7 +104,7 @@ public class ArMenuManager : MonoBehaviour
 			m_pcHelpView.SetActive(false);
 		}
 
-		m_InfoStrings[0].SetActive(true);
+		m_InfoStrings[(int)enmInfoType.During].SetActive(true);
 		if (m_eSceneType == ArMenuTop.enmSceneType.AR)
 		{
 			SettingGuideMessage(enmGuideMessage.AR_textA_01);
@@ -397,7 +397,7 @@ public class ArMenuManager : MonoBehaviour
 			{
 				button.SetActive(false);
 			}
-			m_Buttons[0].SetActive(true);
+			m_Buttons[(int)enmButtonType.Back].SetActive(true);
 			gameObject.SetActive(true);
 			animation.Play("in_fade");
 

@@ -42,7 +42,7 @@ public class Record : MonoBehaviour
 		// BGMを流す.
 		if (!clsSingleton<soundManager>.Instance.isPlayBGM())
 		{
-		    clsSingleton<soundManager>.Instance.setBGM(0);
+		    clsSingleton<soundManager>.Instance.setBGM((int)soundManager.enmWave.Bgm_Map_0);
 		}
 	}
 
@@ -174,7 +174,7 @@ public class Record : MonoBehaviour
 	{
 		int idx = (int)m_eButtonType;
         // クリック中の処理
-		if( idx > -1 && idx < (int)m_Buttons.Length )
+		if( idx > -1 && idx < m_Buttons.Length )
 		{
 			TweenScale	scale = m_Buttons[idx].GetComponent<TweenScale>();
 			if( scale == null || scale.enabled == false )

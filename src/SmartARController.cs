@@ -663,7 +663,7 @@ public class SmartARController : MonoBehaviour
         }
 
         // rotate
-        if (deltaRotation != 0)
+        if (deltaRotation != smartar.Rotation.ROTATION_0)
         {
             float angle;
             switch (deltaRotation)

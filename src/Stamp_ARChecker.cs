@@ -30,7 +30,6 @@ public class Stamp_ARChecker : AR_BaseChecker {
 		if(stage)ARManager.SetStageModel(stage.gameObject);
 		if(character)ARManager.SetCharaModel(character.gameObject);
 
-		SaveManager.enumInst type = SaveManager.enumInst.Maker_None;
 		AR_BaseSceneManager.eumMakerType mode = AR_BaseSceneManager.eumMakerType.MakerType_1;
 		ARManager.SetMakerType(mode);
 	}

@@ -13,7 +13,7 @@ public class previewScript : MonoBehaviour
 	{
 		// The width/height ratio on x keeps the preview in screen proportions; for example, 1920 ×
 		// 1080 gives x ≈ 1.78.
-		standardScale = new Vector3( float.Parse(Screen.width.ToString()) / float.Parse(Screen.height.ToString()), 1f, 1f );
+		standardScale = new Vector3( (float)Screen.width / Screen.height, 1f, 1f );
 	
 		transform.localScale =  Vector3.zero;
 
