@@ -469,14 +469,14 @@ public class ARLiveManager : AR_BaseSceneManager {
     private void BlackOut() {
         switch (m_SubStep) {
         case 0:
-            float a = BALCK_OUT_ALPHA * (m_MasterTime / BALCK_OUT_TIME);
+            float alpha = BALCK_OUT_ALPHA * (m_MasterTime / BALCK_OUT_TIME);
             if (m_MasterTime > BALCK_OUT_TIME) {
-                a = BALCK_OUT_ALPHA;
+                alpha = BALCK_OUT_ALPHA;
                 m_SubStep++;
             }
             // 背景の黒を遷移させる
-            m_ARStage.SetBackGroundAlpha(a);
-            m_ARStage.SetSaveBGAlpha(a);
+            m_ARStage.SetBackGroundAlpha(alpha);
+            m_ARStage.SetSaveBGAlpha(alpha);
             break;
         case 1:
             m_ARStage.GetAnimationState(ARLive_Stage.MotionID.Screen).speed = 1.0f;

@@ -46,12 +46,12 @@ public class AR_BaseChecker : MonoBehaviour
 
         // まず、シーン全てを非表示にする
         {
-            string str = "AR_Scene";
+            string prefix = "AR_Scene";
             // For i = 0..7, both "AR_Scene{i}" and "AR_Scene{i}_Free" are hidden. Only the plain
             // ones are turned back on in SetSceneList_core.
             for( int i=0; i<MakerMax; i++ ){
-                Transform sceneTran	= arScenes.transform.FindChild( str+i.ToString() );
-                Transform sceneTran2	= arScenes.transform.FindChild( str+i.ToString()+"_Free" );
+                Transform sceneTran	= arScenes.transform.FindChild( prefix+i.ToString() );
+                Transform sceneTran2	= arScenes.transform.FindChild( prefix+i.ToString()+"_Free" );
 
                 if( sceneTran  != null ){ sceneTran.gameObject.SetActive( false ); }
                 if( sceneTran2 != null ){ sceneTran2.gameObject.SetActive( false ); }
@@ -138,20 +138,20 @@ public class AR_BaseChecker : MonoBehaviour
         
         // The scene number maps to the type plus one, e.g. "AR_Scene3" gives MakerType_4. Any
         // other name falls back to MakerType_1.
-        AR_BaseSceneManager.eumMakerType eum = AR_BaseSceneManager.eumMakerType.MakerType_1;
+        AR_BaseSceneManager.eumMakerType makerType = AR_BaseSceneManager.eumMakerType.MakerType_1;
         switch( target.name )
         {
-            case "AR_Scene0":   eum = AR_BaseSceneManager.eumMakerType.MakerType_1; break;
-            case "AR_Scene1":   eum = AR_BaseSceneManager.eumMakerType.MakerType_2; break;
-            case "AR_Scene2":   eum = AR_BaseSceneManager.eumMakerType.MakerType_3; break;
-            case "AR_Scene3":   eum = AR_BaseSceneManager.eumMakerType.MakerType_4; break;
-            case "AR_Scene4":   eum = AR_BaseSceneManager.eumMakerType.MakerType_5; break;
-            case "AR_Scene5":   eum = AR_BaseSceneManager.eumMakerType.MakerType_6; break;
-            case "AR_Scene6":   eum = AR_BaseSceneManager.eumMakerType.MakerType_7; break;
-            case "AR_Scene7":   eum = AR_BaseSceneManager.eumMakerType.MakerType_8; break;
+            case "AR_Scene0":   makerType = AR_BaseSceneManager.eumMakerType.MakerType_1; break;
+            case "AR_Scene1":   makerType = AR_BaseSceneManager.eumMakerType.MakerType_2; break;
+            case "AR_Scene2":   makerType = AR_BaseSceneManager.eumMakerType.MakerType_3; break;
+            case "AR_Scene3":   makerType = AR_BaseSceneManager.eumMakerType.MakerType_4; break;
+            case "AR_Scene4":   makerType = AR_BaseSceneManager.eumMakerType.MakerType_5; break;
+            case "AR_Scene5":   makerType = AR_BaseSceneManager.eumMakerType.MakerType_6; break;
+            case "AR_Scene6":   makerType = AR_BaseSceneManager.eumMakerType.MakerType_7; break;
+            case "AR_Scene7":   makerType = AR_BaseSceneManager.eumMakerType.MakerType_8; break;
         }
 
-        m_ARTargetScene.SetMakerType( eum );
+        m_ARTargetScene.SetMakerType( makerType );
     }
     
     protected virtual void SetSceneList_core( GameObject arScenes ){

@@ -76,10 +76,10 @@ public class AR_BaseStage
     {
         return m_LiveStage.animation;
     }
-    public AnimationState GetAnimationState( MotionID MotionID )
+    public AnimationState GetAnimationState( MotionID motionID )
     {
         // Throws if the Animation component has no clip with that name.
-        return GetAnimation()[MOTION_NAMES[(int)MotionID]];
+        return GetAnimation()[MOTION_NAMES[(int)motionID]];
     }
     public void SetSaveBGAlpha( float setSaveBGAlpha )
     {
@@ -91,19 +91,19 @@ public class AR_BaseStage
     {
         // The expected hierarchy is stageObject/stage2/stage/BackGround. A missing level gives a
         // null Transform, and the next access throws.
-        Transform stage1 = stageObject.transform.FindChild( STAGE_NAME );
-        m_LiveStage		= stage1.gameObject;
+        Transform stageTran = stageObject.transform.FindChild( STAGE_NAME );
+        m_LiveStage		= stageTran.gameObject;
         m_StageCtrl		= m_LiveStage.GetComponent<StageCtrl>();
 		m_StageCtrl.SetArStage( this );
 		
 		// 背景取得
-        Transform mainstage			= stage1.FindChild( MAIN_STAGE_NAME );
+        Transform mainstage			= stageTran.FindChild( MAIN_STAGE_NAME );
         Transform backgroundTran	= mainstage.FindChild( BACKGROUND_NAME );
         m_BackGround				= backgroundTran.gameObject;
     }
 
 	// メインのステージ再描画フラグ
-    public virtual void drawMainStage( LightManager lightManager, bool enable, bool CahraLight=false )
+    public virtual void drawMainStage( LightManager lightManager, bool enable, bool charaLight=false )
     {
         // The base version only records the flag and hides the stage when enable is false.
         // Overrides can use the light arguments.

@@ -46,7 +46,7 @@ public class ArMenuTop : MonoBehaviour
 	private bool m_bEndFlag;		//終了フラグ
 	private bool[] m_bFlag;			//ポップアップフラグ
 	private float m_DrawTime;		// ロード演出中
-	private bool m_bNowLoding;		// ロード演出中
+	private bool m_bLoadingDone;		// ロード演出終了
 	#endregion
 	#region property
 
@@ -174,12 +174,12 @@ public class ArMenuTop : MonoBehaviour
 	/// </summary>
 	void Update ()
 	{
-		if (!m_bNowLoding)
+		if (!m_bLoadingDone)
 		{
 			if (m_DrawTime > 20)
 			{
 				NowLoading = false;
-				m_bNowLoding = true;
+				m_bLoadingDone = true;
 			}
 			else
 			{

@@ -8,7 +8,7 @@ public class SmartAREffector : MonoBehaviour
     private float nearClipPlane_;
     
     private Transform lastRecognizedCameraTransform_;
-    int isFirstRecognizedId_ = -1;
+    int firstRecognizedIndex_ = -1;
 
     void Awake()
     {
@@ -32,18 +32,18 @@ public class SmartAREffector : MonoBehaviour
         TargetEffector[] targets = GameObject.FindObjectsOfType<TargetEffector>();
         if (targets == null || targets.Length <= 0) return;
 
-        isFirstRecognizedId_ = -1;
+        firstRecognizedIndex_ = -1;
         for (int i = 0; i < targets.Length; ++i)
         {
             smartARController_.GetResult(targets[i].targetID, ref targets[i].result_);
 
             if (targets[i].result_.isRecognized_)
             {
-                if (isFirstRecognizedId_ == -1)
+                if (firstRecognizedIndex_ == -1)
                 {
                     targets[i].transform.position = new Vector3(0, 0, 0);
                     targets[i].transform.rotation = Quaternion.identity;
-                    isFirstRecognizedId_ = i;
+                    firstRecognizedIndex_ = i;
                     
                     setPose(smartARController_.transform, targets[i].result_);
                 }

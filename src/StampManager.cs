@@ -425,8 +425,8 @@ public class StampManager : AR_BaseSceneManager {
 		{
 			m_isAROk = true;
 			//ARMakerの取得種類設定
-			ArLiveMenuManager.enmSceneUIType a = (ArLiveMenuManager.enmSceneUIType)MakerType;
-			m_UI.SetSceneType(a);
+			ArLiveMenuManager.enmSceneUIType setType = (ArLiveMenuManager.enmSceneUIType)MakerType;
+			m_UI.SetSceneType(setType);
 			m_MovieManager.SetActive(true);
 			SceneTypeP = SceneType.AR_LIVE_START;
 
@@ -742,8 +742,8 @@ public class StampManager : AR_BaseSceneManager {
 	/// </summary>
 	private void SetAllCharaModelOff()
 	{
-		foreach (GameObject a in m_CngModel) {
-			a.SetActive(false);
+		foreach (GameObject model in m_CngModel) {
+			model.SetActive(false);
 		}
 		m_shadow.SetActive(false);
 	}

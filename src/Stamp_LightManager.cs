@@ -13,16 +13,16 @@ public class Stamp_LightManager : LightManager
 		base.Start();
 		
 		//ライトコーンの取得
-		LightMark[] temp = AllLightObject.GetComponentsInChildren<LightMark>();
+		LightMark[] lightMarkList = AllLightObject.GetComponentsInChildren<LightMark>();
 		
 		//注視点の名称比較
 		m_LightCone = new GameObject[m_LightConeList.Length];
 		for(int i = 0; i < m_LightConeList.Length; ++i)
 		{
-			for(int j = 0; j < temp.Length; ++j)
+			for(int j = 0; j < lightMarkList.Length; ++j)
 			{
-				if(m_LightConeList[i] != temp[j].gameObject.name)continue;
-				m_LightCone[i] = temp[j].gameObject;
+				if(m_LightConeList[i] != lightMarkList[j].gameObject.name)continue;
+				m_LightCone[i] = lightMarkList[j].gameObject;
 				break;
 			}
 		}
@@ -77,14 +77,14 @@ public class Stamp_LightManager : LightManager
 	/// <param name="bOn">On.</param>
 	public void OnAnimation(bool bOn)
 	{
-		AnimationState a = FaderObject.animation[FaderObject.animation.clip.name];
+		AnimationState animState = FaderObject.animation[FaderObject.animation.clip.name];
 		if(bOn)
 		{
-			a.speed = 1f;
+			animState.speed = 1f;
 		}
 		else
 		{
-			a.speed = 0f;
+			animState.speed = 0f;
 		}
 	}
 	
@@ -114,11 +114,11 @@ public class Stamp_LightManager : LightManager
 	/// </summary>
 	public void ChangeLightLayer()
 	{
-		int m_StudioLayer = LayerMask.NameToLayer("Light");
+		int lightLayer = LayerMask.NameToLayer("Light");
 		foreach(GameObject obj in m_LightCone)
 		{
 			if(obj == null)continue;
-			obj.layer = m_StudioLayer;
+			obj.layer = lightLayer;
 		}
 	}
 }

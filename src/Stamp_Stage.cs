@@ -10,14 +10,14 @@ public class Stamp_Stage : AR_BaseStage
 	public override void Setting(GameObject stageObject)
 	{
 		base.Setting(stageObject);
-		Transform tr = Live.transform.FindChild(SCREEN_1_PASS);
-		Transform tr2 = Live.transform.FindChild(SCREEN_2_PASS);
-		m_Screen1 = tr.gameObject;
-		m_Screen2 = tr2.gameObject;
+		Transform findScreen1 = Live.transform.FindChild(SCREEN_1_PASS);
+		Transform findScreen2 = Live.transform.FindChild(SCREEN_2_PASS);
+		m_Screen1 = findScreen1.gameObject;
+		m_Screen2 = findScreen2.gameObject;
 		
 		//AR撮影ライトカメラセット
-		int m_StudioLayer = LayerMask.NameToLayer("Light");
-		BackGround.layer = m_StudioLayer;
+		int lightLayer = LayerMask.NameToLayer("Light");
+		BackGround.layer = lightLayer;
 	}
 	
 	/// <summary>

@@ -61,10 +61,10 @@ public class TitleScene : MonoBehaviour {
 	void Start ()
 	{
 		{
-			GameObject a = GameObject.Find("new");
-			if(a != null)
+			GameObject newObj = GameObject.Find("new");
+			if(newObj != null)
 			{
-				a.SetActive(false);
+				newObj.SetActive(false);
 			}
 		}
 
@@ -157,8 +157,8 @@ public class TitleScene : MonoBehaviour {
 		if(m_eButtonType >= 0 && (int)m_eButtonType < m_Buttons.Length)
 		{
 			//次のシーンに影響しない場合のみ閉じるUI再生
-			TweenScale a = m_Buttons[(int)m_eButtonType].GetComponent<TweenScale>();
-			if(!a || !a.enabled)
+			TweenScale scale = m_Buttons[(int)m_eButtonType].GetComponent<TweenScale>();
+			if(!scale || !scale.enabled)
 			{
 				if(m_eButtonType != enmButtonType.Help){
 					animation.Play("title_out");
@@ -190,10 +190,10 @@ public class TitleScene : MonoBehaviour {
 		if(m_HelpView && !m_HelpView.activeSelf)
 		{
 			// ボタンを利用可能にして
-			foreach(GameObject a in m_Buttons){
-				UIButton ab = a.GetComponent<UIButton>();
-				if(ab){
-					ab.isEnabled = true;
+			foreach(GameObject buttonObj in m_Buttons){
+				UIButton uiButton = buttonObj.GetComponent<UIButton>();
+				if(uiButton){
+					uiButton.isEnabled = true;
 				}
 			}
 
@@ -266,10 +266,10 @@ public class TitleScene : MonoBehaviour {
 			m_eButtonType = eBtnType;
 
 			//全ボタンを利用不可
-			foreach(GameObject a in m_Buttons){
-				UIButton ab = a.GetComponent<UIButton>();
-				if(ab){
-					ab.isEnabled = false;
+			foreach(GameObject buttonObj in m_Buttons){
+				UIButton uiButton = buttonObj.GetComponent<UIButton>();
+				if(uiButton){
+					uiButton.isEnabled = false;
 				}
 			}
 			
