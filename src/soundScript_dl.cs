@@ -11,8 +11,8 @@ public class soundScript_dl : clsSingleton<soundScript_dl>  {
 	public AudioClip[] se;
 	
 	
-	private WWW[] m_www_audio; //変更追加 （各wwwが格納される配列） 
-	private AudioClip[] m_sound_base_data; //変更追加 （各音楽データ格納される配列） 
+	private WWW[] m_www_audio; //各wwwが格納される配列
+	private AudioClip[] m_sound_base_data; //各音楽データ格納される配列
 	private bool m_setup = false;
 	
 	/// <summary>
@@ -44,8 +44,8 @@ public class soundScript_dl : clsSingleton<soundScript_dl>  {
 		"movie7_e.mp3",
 	};
 
-	private WWW[] m_www_audio_r; //変更追加 （各wwwが格納される配列） 
-	private AudioClip[] m_sound_base_data_r; //変更追加 （各音楽データ格納される配列） 
+	private WWW[] m_www_audio_r; //各wwwが格納される配列
+	private AudioClip[] m_sound_base_data_r; //各音楽データ格納される配列
 
 	private static string[] sound_name_r = {
 		"movie_r_1.mp3",
